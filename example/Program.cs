@@ -26,6 +26,7 @@ data.smite_IsHave = true;
 data.smite_Level = 10;
 data.mine_IsHave = true;
 data.mine_Level = 3;
+data.redPackHotTime_End = DateTime.Now.AddMinutes(90);
 
 MonoBehaviour[] scene = { playerInfo, uiManager, shop, icon, popup, planetInfo };
 foreach (MonoBehaviour component in scene)

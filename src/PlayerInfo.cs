@@ -61,6 +61,11 @@ public class PlayerData
     public float rotateLaser_Level = 1;
 
     /// <summary>
+    /// The end of the limited offer that RedPackHotTimeIcon and RedPackHotTimePopup count down to.
+    /// </summary>
+    public System.DateTime redPackHotTime_End;
+
+    /// <summary>
     /// The turret's ownership field, for reading and writing.
     /// </summary>
     public ref bool IsHave(ETURRET turret)

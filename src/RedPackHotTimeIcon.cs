@@ -17,14 +17,14 @@ public class RedPackHotTimeIcon : MonoBehaviour
     Transform iconOutTrans;
 
     /// <summary>
-    /// endDateTime is never assigned in this class, so it keeps its default value unless set
-    /// elsewhere.
+    /// The offer's end, read from the player's data on every enable.
     /// </summary>
     System.DateTime endDateTime;
     StringBuilder sb = new StringBuilder();
 
     void OnEnable()
     {
+        endDateTime = PlayerInfo.Instance.myData.redPackHotTime_End;
         // Unity stops coroutines when the object is disabled, so each enable starts a single fresh
         // loop.
         StartCoroutine(UpdateCoroutine());

@@ -41,8 +41,7 @@ public class RedPackHotTimePopup : MonoBehaviour
     GameObject podLaserGet;
 
     /// <summary>
-    /// Like the icon, endDateTime is not assigned in this class, so the countdown depends on its
-    /// default value.
+    /// Like the icon, endDateTime is the offer's end, read from the player's data on every enable.
     /// </summary>
     System.DateTime endDateTime;
     StringBuilder sb = new StringBuilder();
@@ -51,6 +50,7 @@ public class RedPackHotTimePopup : MonoBehaviour
     {
         // The texts are filled once per enable and are not updated while the popup stays open.
         TextRefresh();
+        endDateTime = PlayerInfo.Instance.myData.redPackHotTime_End;
         StartCoroutine(UpdateCoroutine());
     }
 

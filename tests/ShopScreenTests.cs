@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.Purchasing;
+using UnityEngine.UI;
 using Xunit;
 
 // The singletons and the stand-in's coroutines and store switch are static.
@@ -184,5 +186,40 @@ public class ShopScreenTests
             Assert.Equal(owned || inPackage, data.IsHave(all[i].turret));
             Assert.Equal(!owned ? 1 : inPackage ? i + 6.5f : i + 1.5f, data.Level(all[i].turret));
         }
+    }
+
+    [Fact]
+    public void IconAndPopupCountDownToTheOfferEnd()
+    {
+        data.redPackHotTime_End = DateTime.Now.AddHours(1).AddMinutes(2).AddSeconds(30);
+        RedPackHotTimeIcon icon = Show(Host.Load<RedPackHotTimeIcon>());
+        RedPackHotTimePopup popup = Show(Host.Load<RedPackHotTimePopup>());
+
+        Host.Step(0.1f);
+
+        Assert.StartsWith("01:02:", Host.Shown(icon)["endTime"]);
+        Assert.StartsWith("01:02:", Host.Shown(popup)["endTime"]);
+    }
+
+    [Fact]
+    public void CountdownStopsAtZeroOnceTheOfferHasEndedAndRestartsOnEnable()
+    {
+        data.redPackHotTime_End = DateTime.Now.AddSeconds(-1);
+        RedPackHotTimeIcon icon = Show(Host.Load<RedPackHotTimeIcon>());
+        Host.Step(0.1f);
+        Assert.Equal("00:00:00", Host.Shown(icon)["endTime"]);
+
+        Text endTime = (Text)typeof(RedPackHotTimeIcon)
+            .GetField("endTime", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(icon);
+        endTime.text = "stopped";
+        Host.Step(0.1f);
+        Host.Step(0.1f);
+        Assert.Equal("stopped", endTime.text);
+
+        data.redPackHotTime_End = DateTime.Now.AddHours(1).AddMinutes(2).AddSeconds(30);
+        icon.gameObject.SetActive(false);
+        icon.gameObject.SetActive(true);
+        Host.Step(0.1f);
+        Assert.StartsWith("01:02:", endTime.text);
     }
 }
